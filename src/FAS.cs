@@ -56,7 +56,7 @@ namespace Cyvanix.AppSteroid {
 			Production,
 			Development,
 		}
-		public static readonly string ProvisioningEndPoint = "https://config.service.example/";
+		public static string ProvisioningEndPoint = "https://config.service.example/";
 
 		public static AppPreference AppPreference = new AppPreference();
 

@@ -1,0 +1,8 @@
+namespace Cyvanix.AppSteroid.Models
+{
+	public class AppPreference
+	{
+		public string Title { get; set; }
+		public string DefaultUserName { get; set; }
+	}
+}
