@@ -3,7 +3,6 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
-using System.IO;
 using System.Threading;
 
 namespace UnityEngine
@@ -11,14 +10,6 @@ namespace UnityEngine
 	public static class EngineLoop
 	{
 		internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
-		static string resourcesPath = Path.Combine(AppContext.BaseDirectory, "Resources");
-
-		public static string ResourcesPath
-		{
-			get { return resourcesPath; }
-			set { resourcesPath = value; }
-		}
-
 		public static IList<string> LoadedScenes
 		{
 			get { return Application.loadedScenes.AsReadOnly(); }

@@ -1,15 +1,19 @@
 // Stand-in for the Unity 4 engine, written for running the plug-in outside Unity.
 // Assets loaded from the Resources folder, and the asset types themselves.
+using System;
 using System.IO;
 
 namespace UnityEngine
 {
 	public static class Resources
 	{
+		// The Resources folder beside the running program.
+		static readonly string folder = Path.Combine(AppContext.BaseDirectory, "Resources");
+
 		// Looks for path.txt (a TextAsset), path.ttf (a Font), path.prefab (a GameObject asset); null when none.
 		public static Object Load(string path)
 		{
-			string file = Path.Combine(EngineLoop.ResourcesPath, path);
+			string file = Path.Combine(folder, path);
 			if (File.Exists(file + ".txt"))
 			{
 				TextAsset asset = new TextAsset();
