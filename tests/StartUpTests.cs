@@ -1,4 +1,5 @@
 using Cyvanix.AppSteroid;
+using Cyvanix.AppSteroid.Models;
 using Cyvanix.AppSteroid.Util;
 using UnityEngine;
 using Xunit;
@@ -31,6 +32,29 @@ namespace Tests
 			Assert.DoesNotContain("stale", keys);
 			Assert.Equal(FASConfig.Instance.appId, Cipher.Decrypt(PlayerPrefs.GetString("AppSteroidUUID"), FASConfig.Instance.appId));
 			Assert.Equal("Production", PlayerPrefs.GetString("FASEnvironment"));
+		}
+
+		[Fact]
+		public void CallsWithoutASessionOrWithAWrongKeyAnswerErrors()
+		{
+			Host.Start();
+			FASUser.LogOut();
+			Assert.False(FASUser.IsLoggedIn());
+			Assert.Equal(401, Host.Call<User>(FASUser.GetAccount).Item2.Code);
+			Assert.Null(Host.Call(FASUser.RelogIn));
+			Assert.True(FASUser.IsLoggedIn());
+
+			var secretKey = FASConfig.Instance.secretKey;
+			FASConfig.Instance.secretKey = "not-the-key";
+			try
+			{
+				Assert.Equal(401, Host.Call<User>(FASUser.GetAccount).Item2.Code);
+			}
+			finally
+			{
+				FASConfig.Instance.secretKey = secretKey;
+			}
+			Assert.Equal(FAS.CurrentUser.Id, Host.Call<User>(FASUser.GetAccount).Item1.Id);
 		}
 	}
 }
