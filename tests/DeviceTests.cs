@@ -42,6 +42,9 @@ namespace Tests
 			{
 				Assert.NotNull(Host.Call(callback => FASNotification.RegisterRemoteNotification(callback)));
 				Assert.NotNull(Host.Call<NotificationRegistryInformation>(FASNotification.RegisterRemoteNotification).Item2);
+				Application.platform = RuntimePlatform.Android;
+				var android = Host.Call<NotificationRegistryInformation>(FASNotification.RegisterRemoteNotification).Item1;
+				Assert.Contains(Registrations(), registration => registration.Id == android.Id && registration.Platform == FAS.PlatformAndroid && registration.Token == android.Token);
 			}
 			finally
 			{

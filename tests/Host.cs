@@ -44,6 +44,8 @@ namespace Tests
 			FASConfig.Instance.appId = app.GetProperty("id").GetString();
 			FASConfig.Instance.secretKey = app.GetProperty("secret_key").GetString();
 			FASConfig.Instance.registerPushRequestOnStart = true;
+			FASConfig.Instance.gcmProjectNumber = "123456789012";
+			FASConfig.Instance.gcmApiKey = "gcm-key";
 			FAS.ProvisioningEndPoint = BaseUrl;
 			FAS.Init();
 			Assert.True(EngineLoop.RunUntil(() => FASUser.IsLoggedIn() && FAS.AdSessionId != string.Empty && FAS.OfficialUser != null && FAS.AppPreference.Title != null, 60f), "start-up did not finish");

@@ -83,6 +83,7 @@ namespace Tests
 			var ids = new[] { plain.Id, full.Id };
 			Assert.Subset(new HashSet<string>(Host.List<CustomMessage>(FASCustomMessage.GetCustomMessageList).Item1.Select(message => message.Id)), new HashSet<string>(ids));
 			Assert.Subset(new HashSet<string>(Host.List<CustomMessage>(callback => FASCustomMessage.GetCustomMessageList(1, DateTime.UtcNow.AddHours(-1), callback)).Item1.Select(message => message.Id)), new HashSet<string>(ids));
+			Assert.DoesNotContain(Host.List<CustomMessage>(callback => FASCustomMessage.GetCustomMessageList(1, DateTime.UtcNow.AddMinutes(1), callback)).Item1, message => ids.Contains(message.Id));
 		}
 
 		[Fact]

@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using UnityEngine;
 using Cyvanix.AppSteroid.Models;
+using Cyvanix.AppSteroid.Util;
 
 namespace Cyvanix.AppSteroid.Services
 {
@@ -21,12 +22,24 @@ namespace Cyvanix.AppSteroid.Services
 			Register((information, error) => callback(error));
 		}
 
-		// Only iOS registers here: the Android push plug-in is not part of this build.
 		public void Register(Action<NotificationRegistryInformation, Error> callback)
 		{
+			if (Application.platform == RuntimePlatform.Android)
+			{
+				RemoteNotificationAndroid.Register((registrationId, error) =>
+				{
+					if (error != null)
+					{
+						callback(null, error);
+						return;
+					}
+					Post(registrationId, callback);
+				});
+				return;
+			}
 			if (Application.platform != RuntimePlatform.IPhonePlayer)
 			{
-				callback(null, new Error { Message = "Push notifications need an iOS device." });
+				callback(null, new Error { Message = "Push notifications need an iOS or Android device." });
 				return;
 			}
 			NotificationServices.RegisterForRemoteNotificationTypes(RemoteNotificationType.Alert | RemoteNotificationType.Badge | RemoteNotificationType.Sound);
@@ -44,7 +57,11 @@ namespace Cyvanix.AppSteroid.Services
 				callback(null, new Error { Message = NotificationServices.registrationError });
 				yield break;
 			}
-			var token = BitConverter.ToString(NotificationServices.deviceToken).Replace("-", string.Empty).ToLowerInvariant();
+			Post(BitConverter.ToString(NotificationServices.deviceToken).Replace("-", string.Empty).ToLowerInvariant(), callback);
+		}
+
+		private void Post(string token, Action<NotificationRegistryInformation, Error> callback)
+		{
 			var body = new { token, platform = FASClient.Platform, environment = FASConfig.Instance.apnsEnvironment.ToString().ToLowerInvariant() };
 			client.Item<NotificationRegistryInformation>("POST", "notification_registries", body, (information, error) =>
 			{

@@ -287,6 +287,11 @@ namespace Server
 							&& Text(field.Value).Contains(value, StringComparison.OrdinalIgnoreCase))).ToList();
 					}
 				}
+				else if (key == "start_time")
+				{
+					DateTime start = Date(value);
+					rows = rows.Where(row => row["created_at"] != null && Date(Text(row["created_at"])) >= start).ToList();
+				}
 				else if (key == "has_messages")
 				{
 					if (value == "true")
@@ -373,6 +378,11 @@ namespace Server
 				return node.GetValue<string>();
 			}
 			return node.ToJsonString();
+		}
+
+		private static DateTime Date(string text)
+		{
+			return DateTime.Parse(text, CultureInfo.InvariantCulture, DateTimeStyles.AssumeUniversal | DateTimeStyles.AdjustToUniversal);
 		}
 
 		private static string Now()
