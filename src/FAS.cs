@@ -517,9 +517,9 @@ namespace Cyvanix.AppSteroid {
 		void OnDestroy()
 		{
 
-			// Stores the play time not yet sent, so the next Start can add it. Time already
-			// carried over but not sent is not added here.
-			PlayerPrefs.SetFloat("unrepotedLaunchTime", Time.time - launchBaseTime);
+			// Stores the play time not yet sent, with the time carried over and still unsent, so the
+			// next Start can add it.
+			PlayerPrefs.SetFloat("unrepotedLaunchTime", Time.time - launchBaseTime + unrepotedLaunchTime);
 
 		}
 
@@ -561,7 +561,7 @@ namespace Cyvanix.AppSteroid {
 			}
 
 			// The id is remembered in a static field, so the same message shows its dialog at most
-			// once per process, even if the tap event fires again.
+			// once per process, even if the tap event fires again. A failed fetch forgets it.
 			if (shownDirecetMessageId == dm.Id) {
 				// 同じ内容のオーバーレイビューは１回しか出さないようにするようにする
 				return;
@@ -579,6 +579,11 @@ namespace Cyvanix.AppSteroid {
 						DialogManager.Instance.SetLabel("OK", "OK", "OK");
 						DialogManager.Instance.ShowSubmitDialog(_dm.Subject, _dm.Text, del =>{
 						});
+					}
+					else {
+						// Lets a later tap show the message.
+						Debug.LogError("GetDirectMessage Error : " + _error.ToString());
+						shownDirecetMessageId = string.Empty;
 					}
 				});
 			} else if(Application.platform == RuntimePlatform.Android){

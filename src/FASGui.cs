@@ -100,6 +100,7 @@ namespace Cyvanix.AppSteroid
 					return;
 				}
 
+				isModalShowing = true;
 				Application.LoadLevelAdditive(CyvanixGUISceneName);
 			}
 			#else
@@ -122,6 +123,7 @@ namespace Cyvanix.AppSteroid
 				{
 					return;
 				}
+				isModalShowing = true;
 				if (FASConfig.Instance.isProLicence ) {
 					Application.LoadLevelAdditiveAsync(CyvanixGUISceneName);
 				}

@@ -62,8 +62,8 @@ namespace Cyvanix.AppSteroid
 			// extract dict
 			for (int i = 1; i < rows.Length; i++)
 			{
-				// A duplicate key or a short row throws. Short rows also throw again inside the
-				// catch, because the index lookup there repeats.
+				// A duplicate key or a short row (such as the empty one after a final line break)
+				// is logged and skipped.
 				string[] keyAndValue = rows[i].Split('\t');
 				try
 				{
@@ -71,7 +71,7 @@ namespace Cyvanix.AppSteroid
 				}
 				catch
 				{
-					Debug.LogError("FASText Dictionary Error : " + keyAndValue[0] + " " + keyAndValue[index]);
+					Debug.LogError("FASText Dictionary Error : " + rows[i]);
 				}
 			}
 		}

@@ -14,6 +14,11 @@ namespace Tests
 			Assert.Equal("Loading...", FASText.Get("Loading"));
 			Assert.StartsWith("Space Bakery needs the microphone", FASText.Get("MicrophoneNotPermissionMsg").Replace("%AppName", "Space Bakery"));
 			Assert.Equal("NoSuchKey", FASText.Get("NoSuchKey"));
+
+			// The resource ends with a line break, so its last row is empty: SetUp logs it and goes on.
+			typeof(FASText).GetField("dictionary", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+			FASText.SetUp(SystemLanguage.English);
+			Assert.StartsWith("%AppName needs the microphone", FASText.Get("MicrophoneNotPermissionMsg"));
 		}
 
 		[Fact]
