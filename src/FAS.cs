@@ -573,8 +573,7 @@ namespace Cyvanix.AppSteroid {
 			// on Android the tapped message object is shown as it is. Other platforms show
 			// nothing.
 			if (Application.platform == RuntimePlatform.IPhonePlayer) {
-				var dmId = dm.Id;
-				FASDirectMessage.GetDirectMessage(dmId, (_dm, _error) => {
+				FASDirectMessage.GetDirectMessage(dm.Id, (_dm, _error) => {
 					if(_error == null){
 						DialogManager.Instance.SetLabel("OK", "OK", "OK");
 						DialogManager.Instance.ShowSubmitDialog(_dm.Subject, _dm.Text, del =>{

@@ -163,9 +163,7 @@ namespace Cyvanix.AppSteroid
 		{
 			SetLeaderboardId ( leaderboardId );
 			
-			string returnSceneNameTemp = returnSceneName;
-			
-			ShowGUI(FASGui.Mode.All, returnSceneNameTemp, FASGui.Mode.Leaderboards, isModal, appSteroidModalGuiEnded );
+			ShowGUI(FASGui.Mode.All, returnSceneName, FASGui.Mode.Leaderboards, isModal, appSteroidModalGuiEnded );
 		}
 
 		/// <summary>
@@ -190,9 +188,7 @@ namespace Cyvanix.AppSteroid
 			
 			SetLeaderboardId ( leaderboardId );
 			
-			string returnSceneNameTemp = returnSceneName;
-			
-			ShowGUI(FASGui.Mode.All, returnSceneNameTemp, FASGui.Mode.Leaderboards, isModal,appSteroidModalGuiEnded );
+			ShowGUI(FASGui.Mode.All, returnSceneName, FASGui.Mode.Leaderboards, isModal,appSteroidModalGuiEnded );
 		}
 		/// <summary>
 		/// Sets the user identifier and show gui.

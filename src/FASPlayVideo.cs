@@ -40,8 +40,7 @@ namespace Cyvanix.AppSteroid
 		{
 			// Clamps the request to the limit, e.g. 45 becomes 30 and 10 stays 10. No lower bound
 			// is applied.
-			float recordingMaxTime = Mathf.Min(RecordingMaxTime, sec);
-			FASPlayVideo.recordingMaxTime = recordingMaxTime;
+			recordingMaxTime = Mathf.Min(RecordingMaxTime, sec);
 		}
 
 		public static string GetLatestRecordedVideoPath()
