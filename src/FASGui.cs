@@ -19,7 +19,7 @@ namespace Cyvanix.AppSteroid
 			MoreApps = 64, //"他のアプリ"
 			LastSelected = 65536,
 			All = (1 << 16) - 1,
-			WithoutLeaderboards = (1 << 16) - 1 - 2 - 16 - 32
+			WithoutLeaderboards = All - Leaderboards - MatchMaking - GroupConference
 		}
 		
 		public static int GuiDepthBase = -100;
