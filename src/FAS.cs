@@ -174,11 +174,11 @@ namespace Cyvanix.AppSteroid {
 			// An empty value means first run, which also counts as a change. Switching between
 			// Production and Development drops the users, the access token and the cached text,
 			// because they belong to the other environment's servers.
-			var firstEnvironment = PlayerPrefs.GetString ("FASEnvironment", string.Empty);
-			if (string.IsNullOrEmpty (firstEnvironment)) {
+			var savedEnvironment = PlayerPrefs.GetString ("FASEnvironment", string.Empty);
+			if (string.IsNullOrEmpty (savedEnvironment)) {
 				FAS.Instance.environmentChanged = true;
 				PlayerPrefs.SetString ("FASEnvironment", FASConfig.Instance.environment.ToString ());
-			} else if (firstEnvironment != FASConfig.Instance.environment.ToString ()) {
+			} else if (savedEnvironment != FASConfig.Instance.environment.ToString ()) {
 				FAS.Instance.environmentChanged = true;
 				UserService.DeleteSignUpUserList();
 				PlayerPrefs.DeleteKey ("AccessToken");
